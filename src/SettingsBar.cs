@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class SettingsBar : MonoBehaviour
+{
+    public Toggle togSetting;
+    public Toggle togVibrate;
+    public Toggle togMusic;
+    public Toggle togSound;
+   
+    void Start()
+    {
+        togSetting.onValueChanged.AddListener(SetingChange);
+        togVibrate.onValueChanged.AddListener(VibrateChange);
+        togMusic.onValueChanged.AddListener(MusicChange);
+        togSound.onValueChanged.AddListener(SoundChange);
+
+        // Missing keys default to 1, so vibration, music and sound start enabled.
+        SCR_Gameplay.instance.isVibrate = PlayerPrefs.GetInt("vibrate", 1) > 0 ? true : false;
+        SCR_Gameplay.instance.isMusicOn = PlayerPrefs.GetInt("music", 1) > 0 ? true : false;
+        SCR_Gameplay.instance.isSoundOn = PlayerPrefs.GetInt("sound", 1) > 0 ? true : false;
+
+        togSetting.isOn = true;
+        // Toggles are inverted: isOn means the feature is off. Changing isOn here can fire the
+        // listeners added above, which write the same prefs back.
+        togVibrate.isOn = !SCR_Gameplay.instance.isVibrate;
+        togMusic.isOn = !SCR_Gameplay.instance.isMusicOn;
+        togSound.isOn = !SCR_Gameplay.instance.isSoundOn;
+    }
+
+    void SetingChange(bool isOn)
+    {
+    }
+
+    void SoundChange(bool isOn)
+    {
+        SCR_Gameplay.instance.isSoundOn = !isOn;
+        PlayerPrefs.SetInt("sound", !SCR_Gameplay.instance.isSoundOn ? 0 : 1);
+        // Every sound toggle change also requests an interstitial ad.
+        YAdsController.ShowInsert(1, "声音开关插屏");
+    }
+
+    void MusicChange(bool isOn)
+    {
+        SCR_Gameplay.instance.isMusicOn = !isOn;
+        PlayerPrefs.SetInt("music", !SCR_Gameplay.instance.isMusicOn ? 0 : 1);
+        YAdsController.ShowInsert(1, "声音开关插屏");
+        // Turning music on resumes the current track if one exists, otherwise starts background
+        // music.
+        if (!SCR_Gameplay.instance.isMusicOn)
+        {
+            if (AudioUtility.GetMusic().curBgMusic != null)
+                AudioUtility.GetMusic().curBgMusic.Stop();
+        }
+        else
+        {
+            if (AudioUtility.GetMusic().curBgMusic != null)
+                AudioUtility.GetMusic().curBgMusic.Play();
+            else
+                AudioUtility.GetMusic().playBGMusic();
+        }
+    }
+
+    void VibrateChange(bool isOn)
+    {
+        SCR_Gameplay.instance.isVibrate = !isOn;
+        PlayerPrefs.SetInt("vibrate", !SCR_Gameplay.instance.isVibrate ? 0 : 1);
+    }
+
+}
