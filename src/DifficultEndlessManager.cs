@@ -9,8 +9,8 @@ public static class DifficultEndlessManager
     /// </summary>
     public static bool dontSpawn = false;
 
-    static string flycam = "enemy/FlycamEnemy";
-    static string explosionBot = "enemy/ExplosionBot";
+    public static string flycam = "enemy/FlycamEnemy";
+    public static string explosionBot = "enemy/ExplosionBot";
     public static List<DifData> record = new List<DifData>()
     {
         new DifData

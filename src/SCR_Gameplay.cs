@@ -204,6 +204,11 @@ public class SCR_Gameplay : MonoBehaviour
     }
     public void CheckShowRating()
     {
+        // The rating panel opens with the main menu until the player has rated.
+        if (state == GameState.MENU && PlayerPrefs.GetInt("RatingMe", 0) == 0)
+        {
+            Instantiate(prefabRating, mainMenu.transform.parent).show();
+        }
     }
     public void ShakeCamera(bool isOverScene)
     {
@@ -244,7 +249,8 @@ public class SCR_Gameplay : MonoBehaviour
 
     private bool CanRePlay()
     {
-        return false;
+        // The rewarded continue is offered once per attempt.
+        return !replayed;
     }
     #endregion
 
@@ -596,6 +602,7 @@ public class SCR_Gameplay : MonoBehaviour
                 eneBase.OnStart(player, difInfos[i].Index, difInfos[i].BotProperties);
 
             }
+            StoryBase.checkStory(currentLevel + 1);
         }
         else
         {

@@ -71,6 +71,7 @@ public class StoryBase : MonoBehaviour
     public virtual void StartStory()
     {
         StoryShowing = true;
+        NextStep();
     }
 
     void deactiveTalker(Transform talker)
