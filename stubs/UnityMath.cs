@@ -94,7 +94,7 @@ namespace UnityEngine
     {
         static readonly System.Random random = new System.Random();
         public static int Range(int min, int max) => max > min ? random.Next(min, max) : min;
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
-        public static float value => (float)random.NextDouble();
+        public static float Range(float min, float max) => min + value * (max - min);
+        public static float value => random.Next(0x1000001) / (float)0x1000000;
     }
 }
