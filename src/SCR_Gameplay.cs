@@ -190,7 +190,7 @@ public class SCR_Gameplay : MonoBehaviour
         // menu.
         if (skipMenu)
             SwitchState(GameState.READY);
-        if (PlayerPrefs.GetInt("currentLevel", 0) <= 0)
+        else if (PlayerPrefs.GetInt("currentLevel", 0) <= 0)
         {
             SwitchState(GameState.READY);
         }

@@ -108,6 +108,8 @@ public class JobTests : GameTest
     [Fact]
     public void LosingShowsKeepGoingAfterTheHitAndReplayReloads()
     {
+        Run("move 10 -11", "wait 0.6", "click Replay", "wait 0.1");
+        Assert.Equal(1, Count("Anchor(Clone)"));
         StartAt(3);
         Run("click Play", "press", "release", "touch Wall(Clone)");
         Assert.Equal(GameState.GAME_OVER, Game.state);
