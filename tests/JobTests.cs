@@ -193,6 +193,9 @@ public class JobTests : GameTest
         StartAt(3);
         Run("click Submit");
         Assert.Equal("<color=#FF7575>Please Select Star</color>", TextOf("RateContent"));
+        Run("click Later");
+        Assert.Null(Shown("RatingPanel(Clone)"));
+        StartAt(3);
         Run("click Star3", "click Submit");
         Assert.NotNull(Shown("Thanks"));
         Assert.Equal(1, PlayerPrefs.GetInt("RatingMe"));
@@ -204,8 +207,6 @@ public class JobTests : GameTest
         StartAt(3);
         Run("click Star5", "click Submit");
         Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + Application.identifier, log.ToString());
-        Run("click Thanks");
-        Assert.Null(Shown("RatingPanel(Clone)"));
     }
 
     [Fact]
