@@ -32,8 +32,8 @@ public class SCR_Player : MonoBehaviour
             }
         }
         // Falling out of the bottom of the camera's view ends the game.
-        Transform view = Camera.main.transform;
-        if (transform.position.y < view.position.y - Camera.main.orthographicSize)
+        Camera view = Camera.main;
+        if (transform.position.y < view.transform.position.y - view.orthographicSize)
         {
             gameplay.SwitchState(GameState.GAME_OVER);
         }

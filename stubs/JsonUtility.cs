@@ -36,10 +36,6 @@ namespace UnityEngine
             {
                 return scalar ? s : cur;
             }
-            if (t.IsEnum)
-            {
-                return scalar && Enum.TryParse(t, s, true, out object v) ? v : cur;
-            }
             if (t.IsPrimitive || t == typeof(decimal))
             {
                 if (!scalar || !double.TryParse(k == K.True ? "1" : k == K.False ? "0" : s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
