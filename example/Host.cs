@@ -86,6 +86,7 @@ public static class Host
         finishPrefab.transform.position = new Vector3(0, -4, 0);
         var finish = finishPrefab.AddComponent<FinishPos>();
         finish.finishEffect = Make("FinishEffect", finishPrefab.transform, false);
+        finish.finishEffect.AddComponent<AutomaticRotation>();
         var sprite = finishPrefab.AddComponent<SpriteRenderer>();
         sprite.size = new Vector2(9.17f, 2);
         var box = finishPrefab.AddComponent<BoxCollider2D>();
@@ -97,6 +98,13 @@ public static class Host
         int skins = Config.Get("UNLOCK_SKIN_LV").ToString().Split('#').Length;
         characters = Enumerable.Range(0, skins).Select(i => Make("Hero" + i).AddComponent<UnityArmatureComponent>()).ToArray();
         menuCharacters = Enumerable.Range(0, skins).Select(i => Make("MenuHero" + i).AddComponent<UnityArmatureComponent>()).ToArray();
+        foreach (var armature in characters.Concat(menuCharacters))
+        {
+            var sorting = armature.gameObject.AddComponent<SetMeshRendererSortingLayer>();
+            Set(sorting, "renderer", armature.gameObject.AddComponent<Renderer>());
+            Set(sorting, "sortingLayerName", "Character");
+            Set(sorting, "sortingOrder", 1);
+        }
 
         var flycam = Enemy<FlycamBot>("FlycamEnemy");
         flycam.deadEff = Make("DeadEffect", flycam.transform, false);
@@ -111,7 +119,9 @@ public static class Host
         foreach (var level in new[] { "0", "-1" })
         {
             var intro = Make("Intro_" + level);
-            Set(intro.AddComponent<IntroFirstTime>(), "firstIntro", new List<GameObject> { Label("Hand", intro.transform, "Tap to throw the rope").gameObject });
+            var hand = Label("Hand", intro.transform, "Tap to throw the rope").gameObject;
+            hand.AddComponent<FloatEffect>();
+            Set(intro.AddComponent<IntroFirstTime>(), "firstIntro", new List<GameObject> { hand });
             Engine.resources["Prefabs/Intro_" + level] = intro;
         }
         var guide = Make("FlycamGuide", ((GameObject)Engine.resources["Prefabs/Intro_0"]).transform);
@@ -205,6 +215,7 @@ public static class Host
         var menu = Panel("MainMenu", canvas);
         game.mainMenu = menu;
         game.btnPlay = Btn("Play", menu.transform, game.OnPlay).gameObject;
+        game.btnPlay.AddComponent<ScaleLoopEffect>();
         game.btnEndLess = Btn("Endless", menu.transform, game.OnPlayEndless);
         Panel("Lock", game.btnEndLess.transform);
         Btn("ArrowLeft", menu.transform, game.OnArrowLeft);

@@ -1,10 +1,14 @@
 using System;
+using System.IO;
+using UnityEngine;
 
-// Reads commands from standard input, one a line, and prints what the screen shows after each.
+// Keeps the settings in the player's file between starts, reads commands from standard input, one a
+// line, and prints what the screen shows after each.
 public static class Program
 {
     public static void Main()
     {
+        PlayerPrefs.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Application.identifier, "PlayerPrefs.json"));
         Host.Start();
         Console.WriteLine(Host.Screen());
         string line;

@@ -18,7 +18,8 @@ public class SCR_ProgressBar : MonoBehaviour
 
     public void SetLevel(int level)
     {
-        txtLevel.text = level.ToString();
+        // Shown as the end screen shows the same level: the two tutorial levels are 01 and 02.
+        txtLevel.text = (level + 1).ToString("D2");
     }
 
     public void setProcessBar(bool isEndless)

@@ -30,6 +30,35 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void IntroGuideMovesOnAtThePressAndSavesTheFlycamGuide()
+    {
+        StartAt(0);
+        Assert.Equal("Tutorial step 1", TextOf("Step0"));
+        Assert.NotNull(Shown("Hand"));
+        Run("press");
+        Assert.Null(Shown("Hand"));
+        Assert.Null(Shown("Step0"));
+        Assert.Equal("Tutorial step 2", TextOf("Step1"));
+        Run("enter FlycamGuide");
+        Assert.Equal(1, PlayerPrefs.GetInt("FlycamGuide"));
+    }
+
+    [Fact]
+    public void SceneEffectsFloatTheHandPulsePlayTurnTheFinishAndSortTheHero()
+    {
+        float hand = Shown("Hand").transform.localPosition.y;
+        Run("wait 0.5");
+        Assert.True(Shown("Hand").transform.localPosition.y > hand);
+        var renderer = Player.animator.GetComponent<Renderer>();
+        Assert.Equal(("Character", 1), (renderer.sortingLayerName, renderer.sortingOrder));
+        Run("press", "touch Finish(Clone)", "wait 0.5");
+        Assert.NotEqual(0, Shown("FinishEffect").transform.localEulerAngles.z);
+        StartAt(3);
+        Run("wait 0.1");
+        Assert.True(Shown("Play").transform.localScale.x > 1);
+    }
+
+    [Fact]
     public void MenuArrowsWrapAndLockedSkinsAndEndless()
     {
         StartAt(2);
@@ -94,6 +123,7 @@ public class JobTests : GameTest
         Assert.Equal(GameState.LEVEL_CLEARED, Game.state);
         Assert.NotNull(Shown("WellDone"));
         Assert.Equal("04", TextOf("Level"));
+        Assert.Equal(TextOf("Level"), Game.scrProgressBar.txtLevel.text);
         Assert.Equal(3, PlayerPrefs.GetInt("currentLevel"));
         Assert.True(Game.unlockedNewSkin.gameObject.activeSelf);
         Run("click Accept");
