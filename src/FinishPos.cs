@@ -40,7 +40,7 @@ public class FinishPos : MonoBehaviour
         // resize.
         colliderBox.x = nextSize - (currentX - currentXCollider);
         colider.size = colliderBox;
-        Vector3 slowPosPos = slowPos.transform.position;
+        Vector3 slowPosPos = slowPos.transform.localPosition;
         // Places the slow marker 0.5 beyond the left half-width of the new size.
         slowPosPos.x = -(nextSize / 2 + 0.5f);
         slowPos.transform.localPosition = slowPosPos;

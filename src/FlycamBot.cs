@@ -19,6 +19,9 @@ public class FlycamBot : EnemyBase
     {
         base.OnStart(player, index, strbotProperties);
         deadEff.SetActive(false);
+        // A bot back from the pool after a hit is alive again, without the body the hit added.
+        isDead = false;
+        Destroy(GetComponent<Rigidbody2D>());
 
         if (index >= SCR_Gameplay.instance.walls.Count)
         {

@@ -609,7 +609,8 @@ public class SCR_Gameplay : MonoBehaviour
             List<DifInfo> difInfos = DifficultManager.getDifEndless(levelIndex);
             for (int i = 0; i < difInfos.Count; i++)
             {
-                EnemyBase eneObj = Instantiate(Resources.Load(difInfos[i].DifPrefab) as EnemyBase);
+                EnemyBase eneObj = Instantiate(Resources.Load(difInfos[i].DifPrefab) as GameObject).GetComponent<EnemyBase>();
+                eneObj.OnStart(player.GetComponent<SCR_Player>(), difInfos[i].Index, difInfos[i].BotProperties);
             }
         }
     }

@@ -22,11 +22,11 @@ public class SettingsBar : MonoBehaviour
         SCR_Gameplay.instance.isSoundOn = PlayerPrefs.GetInt("sound", 1) > 0 ? true : false;
 
         togSetting.isOn = true;
-        // Toggles are inverted: isOn means the feature is off. Changing isOn here can fire the
-        // listeners added above, which write the same prefs back.
-        togVibrate.isOn = !SCR_Gameplay.instance.isVibrate;
-        togMusic.isOn = !SCR_Gameplay.instance.isMusicOn;
-        togSound.isOn = !SCR_Gameplay.instance.isSoundOn;
+        // Toggles are inverted: isOn means the feature is off. Set without firing the listeners
+        // added above, so no ad is shown and the music is not switched.
+        togVibrate.SetIsOnWithoutNotify(!SCR_Gameplay.instance.isVibrate);
+        togMusic.SetIsOnWithoutNotify(!SCR_Gameplay.instance.isMusicOn);
+        togSound.SetIsOnWithoutNotify(!SCR_Gameplay.instance.isSoundOn);
     }
 
     void SetingChange(bool isOn)

@@ -157,5 +157,7 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+
+        public void SetIsOnWithoutNotify(bool value) => on = value;
     }
 }

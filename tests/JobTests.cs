@@ -185,6 +185,12 @@ public class JobTests : GameTest
         Assert.True(stomped.GetComponent<Rigidbody2D>().velocity.x > 0);
         Assert.True(Player.rb.velocity.y > 0);
         Assert.False(Player.IsDead);
+        stomped.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = Shown("DestroyEnemy") });
+        Run("wait 0.1");
+        Assert.Same(stomped, Spawn<FlycamBot>(DifficultEndlessManager.flycam, 0));
+        Run("wait 0.1");
+        Assert.False(stomped.isDead);
+        Assert.Null(stomped.GetComponent<Rigidbody2D>());
 
         var bot = Spawn<ExploredBot>(DifficultEndlessManager.explosionBot, 2);
         var start = bot.transform.position;

@@ -102,6 +102,8 @@ public class RuleTests : GameTest
             Assert.Equal(width - gap, finish.GetComponent<BoxCollider2D>().size.x, 4);
             Assert.Equal(1 + (width - 9.17f) / 2, finish.transform.position.x, 4);
             Assert.Equal(2, finish.transform.position.y);
+            var slowPos = finish.transform.Find("SlowPos").position;
+            Assert.Equal((2f, 0f), (slowPos.y, slowPos.z));
         }
     }
 
