@@ -8,7 +8,7 @@ public static class Program
 {
     public static void Main()
     {
-        PlayerPrefs.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Application.identifier, "PlayerPrefs.json"));
+        PlayerPrefs.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), Application.identifier, "PlayerPrefs.json"));
         Host.Start();
         Console.WriteLine(Host.Screen());
         string line;
