@@ -9,18 +9,18 @@ public static class DifficultManager
             {
                 { 5, new List<string>()
                     {
-                        $"enemy/FlycamEnemy"
+                        "enemy/FlycamEnemy"
                     }
                 },
                 { 10, new List<string>()
                     {
-                        $"enemy/ExplosionBot"
+                        "enemy/ExplosionBot"
                     }
                 },
                 { 15, new List<string>()
                     {
-                        $"enemy/FlycamEnemy",
-                        $"enemy/ExplosionBot"
+                        "enemy/FlycamEnemy",
+                        "enemy/ExplosionBot"
                     }
                 },
             };

@@ -109,7 +109,7 @@ public class FlycamBot : EnemyBase
         // whichever leg is running.
         transform.DOLocalMoveY(startPos.y + moveDistance, moveDuration).SetEase(Ease.InOutSine).SetId(gameObject.GetInstanceID())
             .OnComplete(delegate {
-                StartCoroutine(onMoveCompleted(new UnityAction(moveDown)));
+                StartCoroutine(onMoveCompleted(moveDown));
             });
     }
 
@@ -139,7 +139,7 @@ public class FlycamBot : EnemyBase
         float moveDuration = UnityEngine.Random.Range(MinMoveSpeed, MaxMoveSpeed);
         transform.DOLocalMoveY(startPos.y, moveDuration).SetEase(Ease.InOutSine).SetId(gameObject.GetInstanceID())
           .OnComplete(delegate {
-              StartCoroutine(onMoveCompleted(new UnityAction(moveUp)));
+              StartCoroutine(onMoveCompleted(moveUp));
           });
     }
 

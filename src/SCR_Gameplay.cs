@@ -383,7 +383,7 @@ public class SCR_Gameplay : MonoBehaviour
 
         // Once the hit sound has finished during GAME_OVER, the end screen opens. The flag is
         // cleared first so EndGame runs once.
-        if (isHandleEndClip && isHandleEndClip && hitSource != null)
+        if (isHandleEndClip && hitSource != null)
         {
             if (!hitSource.isPlaying && state == GameState.GAME_OVER)
             {
@@ -520,7 +520,7 @@ public class SCR_Gameplay : MonoBehaviour
         }
         else
         {
-            startPoint = (GameObject)Instantiate(PFB_START_POINT);
+            startPoint = Instantiate(PFB_START_POINT);
         }
         FireBaseAnalytic.PlayLevel(currentLevel + 1, isEndless);
 
@@ -796,7 +796,7 @@ public class SCR_Gameplay : MonoBehaviour
     {
         // With sound off there is no clip to wait for, so a game-over hit ends the game
         // immediately.
-        if (!isSoundOn & isOverScene)
+        if (!isSoundOn && isOverScene)
         {
 
             EndGame();

@@ -17,9 +17,9 @@ public class SettingsBar : MonoBehaviour
         togSound.onValueChanged.AddListener(SoundChange);
 
         // Missing keys default to 1, so vibration, music and sound start enabled.
-        SCR_Gameplay.instance.isVibrate = PlayerPrefs.GetInt("vibrate", 1) > 0 ? true : false;
-        SCR_Gameplay.instance.isMusicOn = PlayerPrefs.GetInt("music", 1) > 0 ? true : false;
-        SCR_Gameplay.instance.isSoundOn = PlayerPrefs.GetInt("sound", 1) > 0 ? true : false;
+        SCR_Gameplay.instance.isVibrate = PlayerPrefs.GetInt("vibrate", 1) > 0;
+        SCR_Gameplay.instance.isMusicOn = PlayerPrefs.GetInt("music", 1) > 0;
+        SCR_Gameplay.instance.isSoundOn = PlayerPrefs.GetInt("sound", 1) > 0;
 
         togSetting.isOn = true;
         // Toggles are inverted: isOn means the feature is off. Set without firing the listeners

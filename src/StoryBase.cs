@@ -121,7 +121,7 @@ public class StoryBase : MonoBehaviour
         // grows.
         yield return new WaitForSeconds(0.5f);
 
-        talkPanel.DOScale(Vector2.one, 0.25f).SetEase(Ease.OutBack); ;
+        talkPanel.DOScale(Vector2.one, 0.25f).SetEase(Ease.OutBack);
         btnContinue.onClick.AddListener(NextStep);
         btnContinue.gameObject.SetActive(true);
 

@@ -34,7 +34,7 @@ public class TargetEffect : MonoBehaviour
         isMoving = false;
         // Parenting snaps the effect onto the target and makes it follow from then on.
         transform.SetParent(target);
-        transform.transform.localPosition = Vector2.zero;
+        transform.localPosition = Vector2.zero;
         Sequence sequence = DOTween.Sequence();
         sequence.SetId(gameObject.GetInstanceID());
         // localScale is read as each tween is built, so all three steps use the scale at snap
