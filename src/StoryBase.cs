@@ -171,8 +171,7 @@ public class StoryBase : MonoBehaviour
     public virtual void EndStory()
     {
         StoryShowing = false;
-        GameObject goLog = Instantiate(Resources.Load("ReadyStory") as GameObject, SCR_Gameplay.instance.scrProgressBar.transform.parent);
-        goLog.GetComponent<StoryBase>();
+        Instantiate(Resources.Load("ReadyStory") as GameObject, SCR_Gameplay.instance.scrProgressBar.transform.parent);
         Destroy(this.gameObject);
     }
     /// <summary>
