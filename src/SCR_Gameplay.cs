@@ -561,7 +561,7 @@ public class SCR_Gameplay : MonoBehaviour
             float x = anchors[i].transform.position.x + 5;
             // Mathf.Lerp clamps t to 0..1 and the divisor is 30, so the upper bound rises by 0.05
             // per level. Level 15 gives -8.75, and from level 30 on it stays at -8.0.
-            float y = Random.Range(WALL_POSITION_Y_MIN, WALL_POSITION_Y_MAX + Mathf.Lerp(0, 1.5f, (levelIndex) / TIME_SHOW_ADS));
+            float y = Random.Range(WALL_POSITION_Y_MIN, WALL_POSITION_Y_MAX + Mathf.Lerp(0, 1.5f, (levelIndex) / 30f));
 
             wall.transform.position = new Vector3(x, y, wall.transform.position.z);
             AddWall(wall);
